@@ -2,7 +2,6 @@ using ExcelReport;
 using System;
 using ReflectionStudio.Core.Events;
 using ReflectionStudio.Core.Helpers;
-using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using System.Data;
@@ -223,7 +222,6 @@ namespace WPFExcelReport
         }
         public void REPORT2EXCEL(string fileType)
         {
-            Queue myQ = new Queue();
             string sheetName = "";
             string strTime = "";
             /////////////////////////////////////可自行定义变量/////////////////////////////////////////
