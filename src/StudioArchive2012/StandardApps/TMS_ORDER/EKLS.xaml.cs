@@ -180,7 +180,6 @@ namespace WPFExcelReport
                     column = "SUPPLIER";
                     foreach (DataRow dr in dsResult.Tables["PURCHASE_SUPP_SUMM"].Rows)
                     {
-                        column = "SUPPLIER";
                         bb = Encoding.GetEncoding("ISO-8859-1").GetBytes(dr[column].ToString().Trim());
                         strD = Encoding.GetEncoding("gb2312").GetString(bb);
                         dr[column] = strD;
